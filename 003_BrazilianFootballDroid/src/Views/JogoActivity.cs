@@ -26,13 +26,12 @@ using Plugin.Share;
 using Android.Gms.Ads;
 using BrazilianFootball.Droid.Ad;
 using Android.Gms.Ads.Reward;
-using BrazilianFootball.Core.Extensions;
+using MvvmCross.Base;
 using Firebase.Analytics;
 using Plugin.InAppBilling;
 using System.Linq;
 using AndroidX.CardView.Widget;
 using BrazilianFootball.Core;
-using BrazilianFootball.Core.Constants;
 using Plugin.CurrentActivity;
 using Newtonsoft.Json;
 using BrazilianFootball.Data;
@@ -651,7 +650,7 @@ namespace BrazilianFootball.Droid.Views
 
                     if (connected)
                     {
-                        var items = await inAppBilling.GetPurchasesAsync(ItemType.InApp);
+                        var items = await inAppBilling.GetPurchasesAsync(ItemType.InAppPurchase);
 
                         // True only when a purchase with the ad-free product id is present; a null
                         // purchase list counts as not bought.
