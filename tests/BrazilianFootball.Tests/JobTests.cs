@@ -156,6 +156,23 @@ namespace BrazilianFootball.Tests
         }
 
         [Fact]
+        public void Job06_AtualizarNoticiasMostraAListaNova()
+        {
+            _local.EscreveSettings("primeiraDivisao");
+            _local.Escreve("noticiasPrimeiraDivisao.json", "[{'T':'Notícia guardada no aparelho','C':'','D':'','L':'https://noticias.scores-storage.example/seriea/0'}]");
+            using (StorageServer.Rede(false))
+            {
+                _phone.Launch();
+                Assert.Contains("noticiasListView ListView (1 rows)", _phone.Do("tab 3"));
+            }
+
+            string tela = _phone.Do("refresh swipeRefresh1");
+
+            Assert.Contains("toast: Notícias atualizadas!", tela);
+            Assert.Contains("noticiasListView ListView (4 rows)", tela);
+        }
+
+        [Fact]
         public void Job07_TrocaDeCampeonatoRecarregaTodasAsAbas()
         {
             Inicia();
@@ -222,6 +239,19 @@ namespace BrazilianFootball.Tests
         }
 
         [Fact]
+        public void Job09_FonteDasNoticiasAbrePoliticaDePrivacidade()
+        {
+            Inicia();
+            _phone.Do("menu action_about");
+
+            string tela = _phone.Do("tap linkFonteNews");
+
+            Assert.Contains("== PoliticaPrivacidadeActivity", tela);
+            Assert.Contains("txtTermos TextView", tela);
+            Assert.Contains("== SobreActivity", _phone.Do("up"));
+        }
+
+        [Fact]
         public void Job10_TelaDoJogoComComparativoLancesEscalacaoVideoECompartilhar()
         {
             Inicia();
@@ -281,6 +311,18 @@ namespace BrazilianFootball.Tests
             Assert.Contains("adView AdView [ad requested]", tela);
 
             Assert.Contains("link opened https://play.google.com/store/apps/details?id=br.brazilianfootball.droid", _phone.Do("menu action_rate_app"));
+        }
+
+        [Fact]
+        public void Job13_PedidoDeAvaliacaoNaTerceiraAbertura()
+        {
+            Assert.DoesNotContain("== alert", Inicia());
+            Assert.DoesNotContain("== alert", _phone.Launch());
+
+            string tela = _phone.Launch();
+
+            Assert.Contains("== alert \"Gostou do app? :)\" \"Se gostou, ficaremos felizes com 5 estrelas!\"", tela);
+            Assert.Contains("== MainView", _phone.Do("button OK"));
         }
 
         [Theory]

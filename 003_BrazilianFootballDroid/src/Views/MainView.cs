@@ -183,6 +183,8 @@ namespace BrazilianFootball.Droid.Views
             WebView BannerWebView = FindViewById<WebView>(Resource.Id.MvxWebView);
 
             BannerWebView.Touch += BannerWebView_Touch;
+
+            GetReview();
         }
 
         private void BannerWebView_Touch(object sender, View.TouchEventArgs e)

@@ -59,8 +59,9 @@ namespace BrazilianFootball.Droid.Views
         private void SetEvents()
         {
             var linkNews = FindViewById<TextView>(Resource.Id.linkFonteNews);
-            // Makes the links inside the text clickable. LinkFonteNews_Click is never attached.
+            // Makes the links inside the text clickable; tapping the text opens the privacy policy.
             linkNews.MovementMethod = LinkMovementMethod.Instance;
+            linkNews.Click += LinkFonteNews_Click;
 
             CardView cdvRate = FindViewById<CardView>(Resource.Id.cdvRate);
             cdvRate.Click += CdvRate_Click;

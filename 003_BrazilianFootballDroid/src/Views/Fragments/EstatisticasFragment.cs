@@ -55,6 +55,8 @@ namespace BrazilianFootball.Droid.Views.Fragments
         {
             try
             {
+                var listView = view.FindViewById<MvxListView>(Resource.Id.artilheirosListView);
+                listView.Adapter = new CustomAdapter(Activity, (IMvxAndroidBindingContext)BindingContext);
                 swipeRefresh = view.FindViewById<SwipeRefreshLayout>(Resource.Id.swipeRefresh1);
                 if (swipeRefresh != null)
                 {

@@ -124,6 +124,7 @@ namespace BrazilianFootball.Droid.Views.Fragments
                 // Connectivity was read just above and is passed in, so the toast below matches
                 // how the fetch ran.
                 await _MainViewModel.BuscaNoticiasAsync(campeonato, true, online);
+                RefreshListViewNoticias();
                 swipeRefresh.Refreshing = false;
                 if (online)
                 {
