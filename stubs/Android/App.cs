@@ -55,7 +55,6 @@ namespace Android.Runtime
     public sealed class PreserveAttribute : Attribute
     {
         public bool AllMembers;
-        public bool Conditional;
     }
 
     [AttributeUsage(AttributeTargets.All)]
@@ -118,8 +117,6 @@ namespace Android.OS
         internal readonly Dictionary<string, object> Values = new Dictionary<string, object>();
 
         public void PutString(string key, string value) => Values[key] = value;
-
-        public string GetString(string key) => Values.TryGetValue(key, out var v) ? v as string : null;
     }
 }
 

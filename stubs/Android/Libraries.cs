@@ -34,9 +34,6 @@ namespace Android.Gms.Ads
     public class AdListener : Java.Lang.Object
     {
         public virtual void OnAdLoaded() { }
-        public virtual void OnAdFailedToLoad(int errorCode) { }
-        public virtual void OnAdOpened() { }
-        public virtual void OnAdClosed() { }
     }
 
     /// <summary>A banner: it records that an ad was requested; none ever arrives.</summary>
@@ -81,7 +78,6 @@ namespace Android.Gms.Ads.Reward
 {
     public class RewardedVideoAdFailedToLoadEventArgs : EventArgs
     {
-        public int ErrorCode { get; }
     }
 }
 

@@ -314,6 +314,20 @@ namespace BrazilianFootball.Tests
         }
 
         [Fact]
+        public void Job13_CompraFeitaEscondeOBanner()
+        {
+            Plugin.InAppBilling.CrossInAppBilling.TestAddPurchase("remover_anuncios_seriea_parasempre");
+            try
+            {
+                Assert.DoesNotContain("adView", Inicia());
+            }
+            finally
+            {
+                Plugin.InAppBilling.CrossInAppBilling.TestClearPurchases();
+            }
+        }
+
+        [Fact]
         public void Job13_PedidoDeAvaliacaoNaTerceiraAbertura()
         {
             Assert.DoesNotContain("== alert", Inicia());

@@ -55,34 +55,16 @@ namespace BrazilianFootball.Core.ViewModel
             }
         }
 
-        public async Task BuscaJogosProximosAsync(bool atualizar, bool online, string nomeTime)
+        public Task BuscaJogosProximosAsync(bool atualizar, bool online, string nomeTime)
         {
-            try
-            {
-                var service = new JogosDataService();
-                string campeonato = await MainViewModel.BuscaCampeonatoAsync();
-                var jogos = await MainViewModel.BuscaDadosAsync<ObservableCollection<Jogo>>(atualizar, online, "rodadasProximas" + MainViewModel.NomeDivisao(campeonato) + ".json",
-                    () => service.BuscaRodadasProximasOnlineAsync(campeonato), () => service.BuscaRodadasProximasOfflineAsync(campeonato));
-                MostraJogos(jogos, nomeTime, "próximos");
-            }
-            catch (Exception)
-            {
-            }
+            var service = new JogosDataService();
+            return BuscaJogosTimeAsync(atualizar, online, nomeTime, "rodadasProximas", "próximos", service.BuscaRodadasProximasOnlineAsync, service.BuscaRodadasProximasOfflineAsync);
         }
 
-        public async Task BuscaJogosAnterioresAsync(bool atualizar, bool online, string nomeTime)
+        public Task BuscaJogosAnterioresAsync(bool atualizar, bool online, string nomeTime)
         {
-            try
-            {
-                var service = new JogosDataService();
-                string campeonato = await MainViewModel.BuscaCampeonatoAsync();
-                var jogos = await MainViewModel.BuscaDadosAsync<ObservableCollection<Jogo>>(atualizar, online, "rodadasAnteriores" + MainViewModel.NomeDivisao(campeonato) + ".json",
-                    () => service.BuscaRodadasAnterioresOnlineAsync(campeonato), () => service.BuscaRodadasAnterioresOfflineAsync(campeonato));
-                MostraJogos(jogos, nomeTime, "anteriores");
-            }
-            catch (Exception)
-            {
-            }
+            var service = new JogosDataService();
+            return BuscaJogosTimeAsync(atualizar, online, nomeTime, "rodadasAnteriores", "anteriores", service.BuscaRodadasAnterioresOnlineAsync, service.BuscaRodadasAnterioresOfflineAsync);
         }
 
         public Task BuscaDadosMensagemAlerta()
@@ -90,12 +72,26 @@ namespace BrazilianFootball.Core.ViewModel
             return MainViewModel.BuscaMensagemAlertaAsync(this);
         }
 
-        private void MostraJogos(ObservableCollection<Jogo> jogos, string nomeTime, string opcao)
+        /// <summary>
+        /// The team's matches among all the saved championship's previous or upcoming ones
+        /// (cached as arquivo + division), with Opcao naming the list.
+        /// </summary>
+        private async Task BuscaJogosTimeAsync(bool atualizar, bool online, string nomeTime, string arquivo, string opcao,
+            Func<string, Task<string>> buscaOnline, Func<string, Task<string>> buscaOffline)
         {
-            var jogosTime = new ObservableCollection<Jogo>((jogos ?? new ObservableCollection<Jogo>()).Where(j => j.T1 == nomeTime || j.T2 == nomeTime));
-            MainViewModel.AtualizaStatus(jogosTime);
-            Jogos = jogosTime;
-            Opcao = opcao;
+            try
+            {
+                string campeonato = await MainViewModel.BuscaCampeonatoAsync();
+                var jogos = await MainViewModel.BuscaDadosAsync<ObservableCollection<Jogo>>(atualizar, online, arquivo + MainViewModel.NomeDivisao(campeonato) + ".json",
+                    () => buscaOnline(campeonato), () => buscaOffline(campeonato));
+                var jogosTime = new ObservableCollection<Jogo>((jogos ?? new ObservableCollection<Jogo>()).Where(j => j.T1 == nomeTime || j.T2 == nomeTime));
+                MainViewModel.AtualizaStatus(jogosTime);
+                Jogos = jogosTime;
+                Opcao = opcao;
+            }
+            catch (Exception)
+            {
+            }
         }
     }
 }
