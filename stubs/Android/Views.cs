@@ -546,16 +546,24 @@ namespace AndroidX.ViewPager.Widget
 
         internal View CurrentPage => pages.TryGetValue(current, out var page) ? page as View ?? (page as AndroidX.Fragment.App.Fragment)?.View : null;
 
+        /// <summary>Creates the current page when it comes into view; as on Android (offscreen page
+        /// limit 1), a page more than one away from the current one is destroyed.</summary>
         private void Show()
         {
             int position = current;
             var shown = adapter;
+            foreach (int far in pages.Keys.Where(p => Math.Abs(p - position) > 1).ToList())
+            {
+                var page = pages[far];
+                Children.Remove(page as View ?? (page as AndroidX.Fragment.App.Fragment)?.View);
+                pages.Remove(far);
+            }
             if (shown == null || position >= shown.Count || pages.ContainsKey(position))
                 return;
             pages[position] = null;
             Android.OS.Looper.MainLooper.Post(() =>
             {
-                if (adapter == shown)
+                if (adapter == shown && pages.ContainsKey(position))
                     pages[position] = shown.InstantiateItem(this, position);
             });
         }
