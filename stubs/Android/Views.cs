@@ -511,8 +511,9 @@ namespace AndroidX.ViewPager.Widget
         public abstract Java.Lang.Object InstantiateItem(ViewGroup container, int position);
     }
 
-    /// <summary>Creates a page (after the current message, as a layout pass would) the first time
-    /// it comes into view and keeps it; only the current page is shown.</summary>
+    /// <summary>Creates a page (after the current message, as a layout pass would) when it comes
+    /// into view, keeps it while it stays within one page of the current one; only the current
+    /// page is shown.</summary>
     public class ViewPager : ViewGroup
     {
         private readonly Dictionary<int, Java.Lang.Object> pages = new Dictionary<int, Java.Lang.Object>();
