@@ -47,7 +47,7 @@ namespace BrazilianFootball.Data
         {
             try
             {
-                var httpClient = new HttpClient();
+                using var httpClient = new HttpClient();
                 string result;
                 if (campeonato.Equals("primeiraDivisao")) {
                     // The fresh Guid in the query string makes every URL unique, so no cache

@@ -41,7 +41,7 @@ namespace BrazilianFootball.Data
         {
             try
             {
-                var httpClient = new HttpClient();
+                using var httpClient = new HttpClient();
                 string result;
                 if (campeonato.Equals("primeiraDivisao")) {
                     result = await httpClient.GetStringAsync(new Uri(DataConstants.StorageBaseUrl + "/json/seriea/artilheiros.json?id=" + Guid.NewGuid()));
@@ -89,7 +89,7 @@ namespace BrazilianFootball.Data
         {
             try
             {
-                var httpClient = new HttpClient();
+                using var httpClient = new HttpClient();
                 // The empty initial value is always overwritten; a failed request returns null
                 // from the catch, never "".
                 var result = "";

@@ -14,7 +14,7 @@ namespace BrazilianFootball.Data
         {
             try
             {
-                var httpClient = new HttpClient();
+                using var httpClient = new HttpClient();
                 HttpResponseMessage rsp;
                 if (campeonato.Equals("primeiraDivisao")) {
                     rsp = await httpClient.GetAsync(new Uri(DataConstants.StorageBaseUrl + "/json/seriea/jogos/" + filename + ".json?id=" + Guid.NewGuid()));
@@ -43,7 +43,7 @@ namespace BrazilianFootball.Data
         {
             try
             {
-                var httpClient = new HttpClient();
+                using var httpClient = new HttpClient();
                 HttpResponseMessage rsp;
                 if (campeonato.Equals("primeiraDivisao")) {
                     rsp = await httpClient.GetAsync(new Uri(DataConstants.StorageBaseUrl + "/json/seriea/escalacao/" + filename + ".json?id=" + Guid.NewGuid()));
@@ -71,7 +71,7 @@ namespace BrazilianFootball.Data
         {
             try
             {
-                var httpClient = new HttpClient();
+                using var httpClient = new HttpClient();
                 HttpResponseMessage rsp;
                 if (campeonato.Equals("primeiraDivisao")) {
                     rsp = await httpClient.GetAsync(new Uri(DataConstants.StorageBaseUrl + "/json/seriea/videos/rodada_" + rodada.ToString() + ".json?id=" + Guid.NewGuid()));

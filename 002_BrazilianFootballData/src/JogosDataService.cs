@@ -18,7 +18,7 @@ namespace BrazilianFootball.Data
         {
             try
             {
-                var httpClient = new HttpClient();
+                using var httpClient = new HttpClient();
                 string jsonConfig;
                 if (campeonato.Equals("primeiraDivisao")) {
                     jsonConfig = await httpClient.GetStringAsync(new Uri(DataConstants.StorageBaseUrl + "/json/seriea/_config.json?id=" + Guid.NewGuid()));
@@ -98,7 +98,7 @@ namespace BrazilianFootball.Data
         {
             try
             {
-                var httpClient = new HttpClient();
+                using var httpClient = new HttpClient();
                 string jsonJogos;
                 if (campeonato.Equals("primeiraDivisao")) { 
                     jsonJogos = await httpClient.GetStringAsync(new Uri(DataConstants.StorageBaseUrl + "/json/seriea/rodada_" + rodada + ".json?id=" + Guid.NewGuid()));
@@ -145,7 +145,7 @@ namespace BrazilianFootball.Data
         {
             try
             {
-                var httpClient = new HttpClient();
+                using var httpClient = new HttpClient();
                 string jsonRodadasProximas;
                 if (campeonato.Equals("primeiraDivisao")) {
                     jsonRodadasProximas = await httpClient.GetStringAsync(new Uri(DataConstants.StorageBaseUrl + "/json/seriea/rodadasProximas.json?id=" + Guid.NewGuid()));
@@ -198,7 +198,7 @@ namespace BrazilianFootball.Data
         {
             try
             {
-                var httpClient = new HttpClient();
+                using var httpClient = new HttpClient();
                 string jsonRodadasAnteriores;
                 if (campeonato.Equals("primeiraDivisao")) {
                     jsonRodadasAnteriores = await httpClient.GetStringAsync(new Uri(DataConstants.StorageBaseUrl + "/json/seriea/rodadasAnteriores.json?id=" + Guid.NewGuid()));

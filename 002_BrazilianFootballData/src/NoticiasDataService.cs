@@ -41,7 +41,7 @@ namespace BrazilianFootball.Data
         {
             try
             {
-                var httpClient = new HttpClient();
+                using var httpClient = new HttpClient();
                 string result;
                 if (campeonato.Equals("primeiraDivisao")) {
                     result = await httpClient.GetStringAsync(new Uri(DataConstants.StorageBaseUrl + "/json/seriea/noticias.json?id=" + Guid.NewGuid()));

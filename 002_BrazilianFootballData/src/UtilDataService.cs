@@ -18,7 +18,7 @@ namespace BrazilianFootball.Data
         {
             try
             {
-                var httpClient = new HttpClient();
+                using var httpClient = new HttpClient();
                 string jsonAlertas;
                 if (campeonato.Equals("primeiraDivisao")) {
                     jsonAlertas = await httpClient.GetStringAsync(new Uri(DataConstants.StorageBaseUrl + "/json/seriea/_mensagensAlertas.json?id=" + Guid.NewGuid()));
@@ -121,7 +121,7 @@ namespace BrazilianFootball.Data
         {
             try
             {
-                var httpClient = new HttpClient();
+                using var httpClient = new HttpClient();
                 string jsonConfig;
                 if (campeonato.Equals("primeiraDivisao")) {
                     jsonConfig = await httpClient.GetStringAsync(new Uri(DataConstants.StorageBaseUrl + "/json/seriea/_config.json?id=" + Guid.NewGuid()));
@@ -170,7 +170,7 @@ namespace BrazilianFootball.Data
         {
             try
             {
-                var httpClient = new HttpClient();
+                using var httpClient = new HttpClient();
                 string jsonConfigBanner;
                 if (campeonato.Equals("primeiraDivisao")) {
                     jsonConfigBanner = await httpClient.GetStringAsync(new Uri(DataConstants.StorageBaseUrl + "/json/seriea/_configBanner.json?id=" + Guid.NewGuid()));
