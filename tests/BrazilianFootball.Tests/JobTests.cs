@@ -62,6 +62,35 @@ namespace BrazilianFootball.Tests
         }
 
         [Fact]
+        public void Job01_ConfigDeBannerSemAChaveAindaCarregaOsAnuncios()
+        {
+            using (StorageServer.Alterado("json/seriea/_configBanner.json", t => { var o = JObject.Parse(t); o.Remove("bannerAdmob"); return o.ToString(); }))
+            {
+                Assert.Contains("adView AdView [ad requested]", Inicia());
+                Assert.Contains("adView AdView [ad requested]", _phone.Do("item classificacaoListview 0"));
+                _phone.Do("back");
+                _phone.Do("tab 1");
+                Assert.Contains("adView AdView [ad requested]", _phone.Do("item listView1 0"));
+                _phone.Do("back");
+                _phone.Do("tab 3");
+                Assert.Contains("adView AdView [ad requested]", _phone.Do("item noticiasListView 0"));
+                Assert.DoesNotContain(_phone.Records, r => r.StartsWith("error:"));
+            }
+        }
+
+        [Fact]
+        public void Job01_MensagemDeAlertaAbreOLinkUmaVezDepoisDeVoltarAoInicio()
+        {
+            Inicia();
+            _phone.Do("menu action_settings");
+            _phone.Do("up");
+
+            _phone.Do("tap txtMensagemAlerta");
+
+            Assert.Single(_phone.Records, r => r == "link opened https://noticias.scores-storage.example/seriea/alerta");
+        }
+
+        [Fact]
         public void Job02_PrimeiraExecucaoEscolheTimeEGravaSettings()
         {
             string tela = _phone.Launch();
@@ -212,10 +241,12 @@ namespace BrazilianFootball.Tests
             Assert.Equal("palmeiras", (string)Settings()["escudoTime"]);
         }
 
-        [Fact]
-        public void Job08_AlertaDeClubeSemTimeVoltaDesligado()
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void Job08_AlertaDeClubeSemTimeVoltaDesligado(bool alertaGeral)
         {
-            _local.Escreve("settings.json", "{'campeonato':'primeiraDivisao','timeFavorito':'Nenhum','escudoTime':'_blankescudo','alertaGol':false,'alertaGeralMeuTime':false,'alertaGeral':true,'mostrouPopupEscolhaTime':true}");
+            _local.Escreve("settings.json", "{'campeonato':'primeiraDivisao','timeFavorito':'Nenhum','escudoTime':'_blankescudo','alertaGol':false,'alertaGeralMeuTime':false,'alertaGeral':" + alertaGeral.ToString().ToLower() + ",'mostrouPopupEscolhaTime':true}");
             _phone.Launch();
             _phone.Do("menu action_settings");
 
@@ -224,6 +255,7 @@ namespace BrazilianFootball.Tests
             Assert.Contains("toast: Selecione seu time favorito primeiro!", tela);
             Assert.Contains("swtAlertaGol Switch \"Gols do meu time\" [unchecked]", tela);
             Assert.False((bool)Settings()["alertaGol"]);
+            Assert.Equal(alertaGeral, (bool)Settings()["alertaGeral"]);
         }
 
         [Fact]
@@ -269,6 +301,19 @@ namespace BrazilianFootball.Tests
             Assert.Contains("share: Brasileirão | Fim de jogo! Palmeiras 2 x 1 Flamengo!", _phone.Do("menu action_share"));
             Assert.Contains("link opened https://www.youtube.com/watch?v=", _phone.Do("tap cdvLinkVideo"));
             Assert.Contains("== MainView", _phone.Do("back"));
+        }
+
+        [Fact]
+        public void Job10_CompartilharJogoSemDataAindaCompartilha()
+        {
+            using (StorageServer.Alterado("json/seriea/rodada_19.json", t => { var jogos = JArray.Parse(t); jogos[0]["S"] = 0; ((JObject)jogos[0]).Remove("Dt"); return jogos.ToString(); }))
+            {
+                Inicia();
+                _phone.Do("tab 1");
+                _phone.Do("item listView1 0");
+
+                Assert.Contains("share: Brasileirão | Em breve, Palmeiras x Flamengo!", _phone.Do("menu action_share"));
+            }
         }
 
         [Fact]

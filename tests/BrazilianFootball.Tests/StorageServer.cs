@@ -20,12 +20,20 @@ namespace BrazilianFootball.Tests
     public class StorageServer : IDisposable
     {
         private readonly Process _servidor;
+        private readonly string _urlAnterior = Environment.GetEnvironmentVariable("STORAGE_BASE_URL");
 
         public static string RaizRepositorio { get; } = BuscaRaiz();
 
         public string BaseUrl { get; }
 
-        public StorageServer()
+        public StorageServer() : this(Path.Combine(RaizRepositorio, "stubs", "storage"))
+        {
+        }
+
+        /// <summary>
+        /// A server over pasta; STORAGE_BASE_URL points at it until it is disposed.
+        /// </summary>
+        private StorageServer(string pasta)
         {
             int porta = PortaLivre();
             BaseUrl = "http://127.0.0.1:" + porta;
@@ -35,7 +43,7 @@ namespace BrazilianFootball.Tests
                 RedirectStandardOutput = true,
                 RedirectStandardError = true
             };
-            foreach (var arg in new[] { "-m", "http.server", porta.ToString(), "--bind", "127.0.0.1", "--directory", Path.Combine(RaizRepositorio, "stubs", "storage") })
+            foreach (var arg in new[] { "-m", "http.server", porta.ToString(), "--bind", "127.0.0.1", "--directory", pasta })
             {
                 info.ArgumentList.Add(arg);
             }
@@ -68,6 +76,31 @@ namespace BrazilianFootball.Tests
             _servidor.Kill(true);
             _servidor.WaitForExit();
             _servidor.Dispose();
+            Environment.SetEnvironmentVariable("STORAGE_BASE_URL", _urlAnterior);
+        }
+
+        /// <summary>
+        /// Until disposed, the storage stand-in serves a copy of stubs/storage in which the file
+        /// arquivo (a path under it) holds what altera makes of its text.
+        /// </summary>
+        public static IDisposable Alterado(string arquivo, Func<string, string> altera)
+        {
+            string origem = Path.Combine(RaizRepositorio, "stubs", "storage");
+            string pasta = Path.Combine(Path.GetTempPath(), "bf-storage-" + Guid.NewGuid().ToString("N"));
+            foreach (string original in Directory.GetFiles(origem, "*", SearchOption.AllDirectories))
+            {
+                string copia = Path.Combine(pasta, Path.GetRelativePath(origem, original));
+                Directory.CreateDirectory(Path.GetDirectoryName(copia));
+                File.Copy(original, copia);
+            }
+            string alvo = Path.Combine(pasta, arquivo);
+            File.WriteAllText(alvo, altera(File.ReadAllText(alvo)));
+            var servidor = new StorageServer(pasta);
+            return new Desfaz(() =>
+            {
+                servidor.Dispose();
+                Directory.Delete(pasta, true);
+            });
         }
 
         /// <summary>

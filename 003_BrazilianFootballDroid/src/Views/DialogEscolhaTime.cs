@@ -90,6 +90,11 @@ namespace BrazilianFootball.Droid.Views
                     {
                         RegisterWithFCM();
                     }
+                    else
+                    {
+                        Toast.MakeText(Android.App.Application.Context, "Erro ao atualizar preferências! Por favor, tente novamente...", ToastLength.Short).Show();
+                        return;
+                    }
 
                     Toast.MakeText(Android.App.Application.Context, "Dados atualizados!", ToastLength.Short).Show();
                     Dismiss();

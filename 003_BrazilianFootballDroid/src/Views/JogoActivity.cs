@@ -204,8 +204,8 @@ namespace BrazilianFootball.Droid.Views
                 if (e.Event.Action == MotionEventActions.Down)
                 {
                     // urlBanner starts empty and stays so when the remote config has no match URL;
-                    // an empty string still passes this null check.
-                    if (urlBanner != null)
+                    // then the tap opens nothing.
+                    if (!string.IsNullOrEmpty(urlBanner))
                     {
                         Android.Net.Uri uri = Android.Net.Uri.Parse(urlBanner);
                         Intent intent = new Intent(Intent.ActionView, uri);
@@ -389,11 +389,14 @@ namespace BrazilianFootball.Droid.Views
 
         protected override void OnDestroy()
         {
-            // A loaded ad that was never shown is displayed as the activity is destroyed.
+            // A loaded ad that was never shown is displayed as the activity is destroyed; closing
+            // it no longer leaves this screen, which is already gone.
             if (FinalAd != null && FinalAd.IsLoaded)
             {
+                FinalAd.RewardedVideoAdClosed -= FinalAd_RewardedVideoAdClosed;
                 FinalAd.Show();
             }
+            GetContext = null;
 
             DestroyCalled.Raise(this);
 
@@ -436,6 +439,7 @@ namespace BrazilianFootball.Droid.Views
         protected override void OnActivityResult(int requestCode, [GeneratedEnum] Result resultCode, Intent data)
         {
             base.OnActivityResult(requestCode, resultCode, data);
+            ActivityResultCalled.Raise(this, new MvvmCross.Platforms.Android.Views.Base.MvxActivityResultParameters(requestCode, resultCode, data));
         }
 
         protected override void OnSaveInstanceState(Bundle outState)
@@ -473,8 +477,8 @@ namespace BrazilianFootball.Droid.Views
                     llMensagemAlerta.SetBackgroundColor(Android.Graphics.Color.ParseColor(_JogoViewModel.CorBackgroundMensagemJogo));
                     txtMensagemAlerta.SetTextColor(Android.Graphics.Color.ParseColor(_JogoViewModel.CorMensagemJogo));
                     txtMensagemAlerta.Text = _JogoViewModel.MensagemJogo;
-                    // Each resume that shows the message adds another click handler, so one tap
-                    // can open the link several times.
+                    // Each resume that shows the message attaches the click handler once.
+                    txtMensagemAlerta.Click -= TxtMensagemAlerta_Click;
                     txtMensagemAlerta.Click += TxtMensagemAlerta_Click;
                 }               
             }
@@ -523,17 +527,14 @@ namespace BrazilianFootball.Droid.Views
                     // half-time, 4 finished; any other value shares an empty text.
                     if (_JogoViewModel.Jogo.S == null || _JogoViewModel.Jogo.S == 0)
                     {
-                        // Uses the field jogo from the intent, not the view model's Jogo, so a
-                        // null jogo throws here and the catch skips sharing.
-                        var dtJogo = !string.IsNullOrEmpty(jogo.Dt) ? "on " + string.Format("{0:dd/MM (dddd)}", Convert.ToDateTime(jogo.Dt).ToLocalTime()) : string.Empty;
+                        var dtJogo = !string.IsNullOrEmpty(_JogoViewModel.Jogo.Dt) ? string.Format("{0:dd/MM (dddd)}", Convert.ToDateTime(_JogoViewModel.Jogo.Dt).ToLocalTime()) : string.Empty;
                         // A time of 23:59 marks an unknown kick-off hour, so only the date is
                         // shown. For example "2023-05-10 16:00" gives " às 16:00" converted to
                         // local time.
-                        var hourJogo = !jogo.Dt.Contains("23:59") ? " às " + string.Format("{0:HH:mm}", Convert.ToDateTime(jogo.Dt).ToLocalTime()) : string.Empty;
-                        var localJogo = ", às " + _JogoViewModel.Jogo.L;
+                        var hourJogo = !string.IsNullOrEmpty(dtJogo) && !_JogoViewModel.Jogo.Dt.Contains("23:59") ? " às " + string.Format("{0:HH:mm}", Convert.ToDateTime(_JogoViewModel.Jogo.Dt).ToLocalTime()) : string.Empty;
+                        var localJogo = !string.IsNullOrEmpty(_JogoViewModel.Jogo.L) ? ", às " + _JogoViewModel.Jogo.L : string.Empty;
 
-                        // localJogo always holds at least ", às ", so this branch is always taken
-                        // and the fallback text is never used.
+                        // With neither a date nor a venue the fallback text is shared.
                         if (!string.IsNullOrEmpty(dtJogo) || !string.IsNullOrEmpty(localJogo))
                         {
                             message = "Em breve, " + t1 + " x " + t2 + "! O jogo será " + dtJogo + hourJogo + localJogo + "! (via https://apps.example/android) #Brasileirão " + hashtagMatch;
@@ -619,11 +620,17 @@ namespace BrazilianFootball.Droid.Views
 
             if (!string.IsNullOrEmpty(bannerConfig))
             {
-                json = JObject.Parse(bannerConfig);
-                // The explicit casts throw if either key is missing or of the wrong type, and
-                // nothing here catches that, so the purchase check and ads would not run.
-                bannerAdmob = (bool)json["bannerAdmob"];
-                urlBanner = (string)json["urlBannerMatch"];
+                try
+                {
+                    json = JObject.Parse(bannerConfig);
+                    // The explicit casts throw if either key is missing or of the wrong type; the
+                    // defaults then stay and the purchase check still runs.
+                    bannerAdmob = (bool)json["bannerAdmob"];
+                    urlBanner = (string)json["urlBannerMatch"];
+                }
+                catch (Exception)
+                {
+                }
 
                 // Both branches run the purchase check; only the banner choice depends on the
                 // remote config.

@@ -191,7 +191,7 @@ namespace BrazilianFootball.Droid.Views
         {
             try
             {
-                if (e.Event.Action == MotionEventActions.Down && urlBanner != null)
+                if (e.Event.Action == MotionEventActions.Down && !string.IsNullOrEmpty(urlBanner))
                 {
                     var uri = Android.Net.Uri.Parse(urlBanner);
                     Intent intent = new Intent(Intent.ActionView, uri);
@@ -246,6 +246,7 @@ namespace BrazilianFootball.Droid.Views
 
                     txtMensagemAlerta.SetTextColor(Color.ParseColor(_MainViewModel.CorMensagemHome));
                     txtMensagemAlerta.Text = _MainViewModel.MensagemHome;
+                    txtMensagemAlerta.Click -= TxtMensagemAlerta_Click;
                     txtMensagemAlerta.Click += TxtMensagemAlerta_Click;
                 }
             }
@@ -286,6 +287,8 @@ namespace BrazilianFootball.Droid.Views
         {
             DestroyCalled?.Invoke(this, new EventArgs());
 
+            AndroidEnvironment.UnhandledExceptionRaiser -= AndroidEnvironmentUnhandledExceptionRaiser;
+
             base.OnDestroy();
         }
         protected override void OnNewIntent(Intent intent)
@@ -322,6 +325,8 @@ namespace BrazilianFootball.Droid.Views
         protected override void OnActivityResult(int requestCode, Result resultCode, Intent data)
         {
             base.OnActivityResult(requestCode, resultCode, data);
+
+            ActivityResultCalled.Raise(this, new MvxActivityResultParameters(requestCode, resultCode, data));
         }
         public event EventHandler DisposeCalled;
         public event EventHandler<MvxValueEventArgs<Bundle>> CreateWillBeCalled;
@@ -504,6 +509,7 @@ namespace BrazilianFootball.Droid.Views
                 alert.SetPositiveButton("OK", (s, e) =>
                 {
                     UtilDroid.SetAnalyticsEvents("Events", "HomeAlertRateYesClick", this);
+                    AvaliarApp();
                 });
                 alert.SetNegativeButton("Agora não", (s, e) =>
                 {
@@ -623,10 +629,15 @@ namespace BrazilianFootball.Droid.Views
 
             if (!string.IsNullOrEmpty(bannersConfigJson))
             {
-                jsonConfigBanners = JObject.Parse(bannersConfigJson);
+                try
+                {
+                    jsonConfigBanners = JObject.Parse(bannersConfigJson);
 
-                bannerAdmob = (bool)jsonConfigBanners["bannerAdmob"];
-                urlBanner = (string)jsonConfigBanners["urlBannerHome"];
+                    bannerAdmob = (bool)jsonConfigBanners["bannerAdmob"];
+                    urlBanner = (string)jsonConfigBanners["urlBannerHome"];
+                }
+                catch (Exception)
+                { }
 
                 VerificaCompraApp();
             }

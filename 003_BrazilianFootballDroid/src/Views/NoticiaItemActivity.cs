@@ -99,7 +99,7 @@ namespace BrazilianFootball.Droid.Views
             {
                 // Any touch-down on the partner banner opens urlBanner in an outside app and logs
                 // the click.
-                if (e.Event.Action == MotionEventActions.Down && urlBanner != null)
+                if (e.Event.Action == MotionEventActions.Down && !string.IsNullOrEmpty(urlBanner))
                 {
                     Android.Net.Uri uri = Android.Net.Uri.Parse(urlBanner);
                     Intent intent = new Intent(Intent.ActionView, uri);
@@ -131,10 +131,16 @@ namespace BrazilianFootball.Droid.Views
             // With no remote config the field defaults stay: network banner, empty click URL.
             if (!string.IsNullOrEmpty(json))
             {
-                jObj = JObject.Parse(json);
-                // Both keys are read from the config JSON, as bool and string.
-                bannerAdmob = (bool)jObj["bannerAdmob"];
-                urlBanner = (string)jObj["urlBannerNews"];
+                try
+                {
+                    jObj = JObject.Parse(json);
+                    // Both keys are read from the config JSON, as bool and string; a malformed
+                    // config or a missing key keeps the defaults.
+                    bannerAdmob = (bool)jObj["bannerAdmob"];
+                    urlBanner = (string)jObj["urlBannerNews"];
+                }
+                catch (Exception)
+                { }
                 VerificaCompraApp();
             }
             else
@@ -385,9 +391,11 @@ namespace BrazilianFootball.Droid.Views
 
         protected override void OnDestroy()
         {
-            // A full-screen ad that is ready when the screen is destroyed is shown at that point.
+            // A full-screen ad that is ready when the screen is destroyed is shown at that point;
+            // closing it no longer navigates from this screen, which is already gone.
             if (FinalAd != null && FinalAd.IsLoaded)
             {
+                FinalAd.RewardedVideoAdClosed -= FinalAd_RewardedVideoAdClosed;
                 FinalAd.Show();
             }
             DestroyCalled.Raise(this);

@@ -195,7 +195,7 @@ namespace BrazilianFootball.Droid.Views
                 var escudoTime = joConfig["escudoTime"].ToString();
                 var alertaGol = (bool)joConfig["alertaGol"];
                 var alertaGeralMeuTime = (bool)joConfig["alertaGeralMeuTime"];
-                var alertaGeral = (bool)joConfig["alertaGeral"];
+                alertaGeral = (bool)joConfig["alertaGeral"];
                 int idResID = (int)typeof(Resource.Drawable).GetField(escudoTime).GetValue(null);
 
                 var imgTimeSetting = FindViewById<ImageView>(Resource.Id.imgTimeSetting);
@@ -281,8 +281,7 @@ namespace BrazilianFootball.Droid.Views
         }
         /// <summary>
         /// The settings are written first, and push registration is renewed only when the write
-        /// reports success. The progress bar is hidden on both outcomes, but it stays visible if an
-        /// exception is thrown.
+        /// reports success. The progress bar is hidden on every outcome.
         /// </summary>
         private async Task AtualizaSettings(string nomeTime, string escudoTime, bool alertaGol, bool alertaGeralMeuTime, bool alertaGeral)
         {
@@ -317,6 +316,7 @@ namespace BrazilianFootball.Droid.Views
             }
             catch (Exception e)
             {
+                FindViewById<ProgressBar>(Resource.Id.pbSettings).Visibility = ViewStates.Invisible;
                 Toast.MakeText(Android.App.Application.Context, "Erro ao atualizar preferências! Por favor, tente novamente...", ToastLength.Short).Show();
             }
         }

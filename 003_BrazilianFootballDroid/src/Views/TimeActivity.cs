@@ -216,7 +216,7 @@ namespace BrazilianFootball.Droid.Views
             {
                 if (e.Event.Action == MotionEventActions.Down)
                 {
-                    if (urlBanner != null)
+                    if (!String.IsNullOrEmpty(urlBanner))
                     {
                         var uri = Android.Net.Uri.Parse(urlBanner);
                         var intent = new Intent(Intent.ActionView, uri);
@@ -449,12 +449,18 @@ namespace BrazilianFootball.Droid.Views
 
             if (!String.IsNullOrEmpty(BannerJSON))
             {
-                JSON = JObject.Parse(BannerJSON);
+                try
+                {
+                    JSON = JObject.Parse(BannerJSON);
 
-                // An explicit cast throws if "bannerAdmob" is missing or not a boolean, and an
-                // exception inside this async void method is not caught here.
-                bannerAdmob = (bool)JSON["bannerAdmob"];
-                urlBanner = (string)JSON["urlBannerTeam"];
+                    // An explicit cast throws if "bannerAdmob" is missing or not a boolean; the
+                    // defaults then stay and the billing check still runs.
+                    bannerAdmob = (bool)JSON["bannerAdmob"];
+                    urlBanner = (string)JSON["urlBannerTeam"];
+                }
+                catch (Exception)
+                {
+                }
 
                 VerificaCompraApp();
             }

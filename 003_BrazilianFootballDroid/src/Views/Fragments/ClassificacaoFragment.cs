@@ -89,8 +89,6 @@ namespace BrazilianFootball.Droid.Views.Fragments
 
                 await _MainViewModel.BuscaClassificacaoAsync(campeonatoString, true, online);
 
-                // The spinner is cleared only on success; if the refresh throws, the error toast
-                // is shown but the spinner keeps spinning.
                 swipeRefresh.Refreshing = false;
 
                 if (online)
@@ -104,6 +102,7 @@ namespace BrazilianFootball.Droid.Views.Fragments
             }
             catch (Exception)
             {
+                swipeRefresh.Refreshing = false;
                 Toast.MakeText(Android.App.Application.Context, "Erro ao atualizar...", ToastLength.Short).Show();
             }
         }

@@ -94,6 +94,7 @@ namespace BrazilianFootball.Droid.Views.Fragments
             }
             catch (Exception ex)
             {
+                swipeRefresh.Refreshing = false;
                 Toast.MakeText(global::Android.App.Application.Context, $"Erro ao atualizar...", ToastLength.Short).Show();
             }
         }

@@ -55,20 +55,26 @@ namespace BrazilianFootball.Droid.Views.Fragments
                 {
                     btnNext.Click += async (s, e) =>
                     {
-                        UtilDroid.SetAnalyticsEvents("Events", "MatchesBeforeClick", this.Context);
-                        TextView txtRodada = view.FindViewById<TextView>(Resource.Id.txtNumeroRodada);
-                        // The current round is read from the on-screen label, so that label must
-                        // hold only digits. An empty or missing label skips the request.
-                        if (txtRodada != null && !string.IsNullOrEmpty(txtRodada.Text))
+                        try
                         {
-                            int rodada = Convert.ToInt32(txtRodada.Text);
-                            var campeonato = await _MainViewModel.BuscaCampeonatoSettingAsync();
-                            // For example, on round 5 this loads round 4, and on round 1 it does
-                            // nothing.
-                            if (rodada > 1)
+                            UtilDroid.SetAnalyticsEvents("Events", "MatchesBeforeClick", this.Context);
+                            TextView txtRodada = view.FindViewById<TextView>(Resource.Id.txtNumeroRodada);
+                            // The current round is read from the on-screen label, so that label must
+                            // hold only digits. An empty or missing label skips the request.
+                            if (txtRodada != null && !string.IsNullOrEmpty(txtRodada.Text))
                             {
-                                await _MainViewModel.BuscaJogosAsync(campeonato, rodada - 1, true, Util.NetWorkAvailable(), true);
+                                int rodada = Convert.ToInt32(txtRodada.Text);
+                                var campeonato = await _MainViewModel.BuscaCampeonatoSettingAsync();
+                                // For example, on round 5 this loads round 4, and on round 1 it does
+                                // nothing.
+                                if (rodada > 1)
+                                {
+                                    await _MainViewModel.BuscaJogosAsync(campeonato, rodada - 1, true, Util.NetWorkAvailable(), true);
+                                }
                             }
+                        }
+                        catch (Exception ex)
+                        {
                         }
                     };
                 }
@@ -79,18 +85,24 @@ namespace BrazilianFootball.Droid.Views.Fragments
                 {
                     btnPrevious.Click += async (s, e) =>
                     {
-                        UtilDroid.SetAnalyticsEvents("Events", "MatchesNextClick", this.Context);
-                        TextView txtRodada = view.FindViewById<TextView>(Resource.Id.txtNumeroRodada);
-                        if (txtRodada != null && !string.IsNullOrEmpty(txtRodada.Text))
+                        try
                         {
-                            int rodada = Convert.ToInt32(txtRodada.Text);
-                            var campeonato = await _MainViewModel.BuscaCampeonatoSettingAsync();
-                            // For example, on round 37 this loads round 38, and on round 38 it
-                            // does nothing.
-                            if (rodada < 38)
+                            UtilDroid.SetAnalyticsEvents("Events", "MatchesNextClick", this.Context);
+                            TextView txtRodada = view.FindViewById<TextView>(Resource.Id.txtNumeroRodada);
+                            if (txtRodada != null && !string.IsNullOrEmpty(txtRodada.Text))
                             {
-                                await _MainViewModel.BuscaJogosAsync(campeonato, rodada + 1, true, Util.NetWorkAvailable(), true);
+                                int rodada = Convert.ToInt32(txtRodada.Text);
+                                var campeonato = await _MainViewModel.BuscaCampeonatoSettingAsync();
+                                // For example, on round 37 this loads round 38, and on round 38 it
+                                // does nothing.
+                                if (rodada < 38)
+                                {
+                                    await _MainViewModel.BuscaJogosAsync(campeonato, rodada + 1, true, Util.NetWorkAvailable(), true);
+                                }
                             }
+                        }
+                        catch (Exception ex)
+                        {
                         }
                     };
                 }
@@ -128,6 +140,10 @@ namespace BrazilianFootball.Droid.Views.Fragments
                         catch (Exception ex)
                         {
                             Toast.MakeText(global::Android.App.Application.Context, $"Erro ao atualizar...", ToastLength.Short).Show();
+                        }
+                        finally
+                        {
+                            swipeRefresh.Refreshing = false;
                         }
                     };
                 }
