@@ -125,7 +125,6 @@ namespace BrazilianFootball.Droid.Views.Fragments
                                 // Reloads the round already on screen instead of moving to another
                                 // one.
                                 await _MainViewModel.BuscaJogosAsync(campeonato, rodada, true, online, false);
-                                swipeRefresh.Refreshing = false;
                                 if (online)
                                 {
                                     Toast.MakeText(global::Android.App.Application.Context, $"Resultados atualizados!", ToastLength.Short).Show();
