@@ -101,12 +101,12 @@ namespace BrazilianFootball.Droid.Views
                 }
                 else
                 {
-                    Android.App.AlertDialog.Builder windowSemConexao = new Android.App.AlertDialog.Builder(this.Activity);
-                    windowSemConexao.SetTitle("Oops!");
-                    windowSemConexao.SetMessage("Parece que você não escolheu o time do seu coração. Por favor, verifique. :)");
+                    Android.App.AlertDialog.Builder alertaSemTime = new Android.App.AlertDialog.Builder(this.Activity);
+                    alertaSemTime.SetTitle("Oops!");
+                    alertaSemTime.SetMessage("Parece que você não escolheu o time do seu coração. Por favor, verifique. :)");
 
-                    windowSemConexao.SetNeutralButton("OK", HandllerNotingButton);
-                    windowSemConexao.Create().Show();
+                    alertaSemTime.SetNeutralButton("OK", HandlerNothingButton);
+                    alertaSemTime.Create().Show();
                 }
             }
             catch (Exception)
@@ -114,7 +114,7 @@ namespace BrazilianFootball.Droid.Views
             }
         }
 
-        void HandllerNotingButton(object sender, DialogClickEventArgs e)
+        void HandlerNothingButton(object sender, DialogClickEventArgs e)
         {
 
         }
@@ -122,8 +122,8 @@ namespace BrazilianFootball.Droid.Views
         void RegisterWithFCM()
         {
             var context = this.Context;
-            var teste = new MyFirebaseIIDService();
-            teste.RegisterPushNotification(context);
+            var iidService = new MyFirebaseIIDService();
+            iidService.RegisterPushNotification(context);
         }
 
         private void CarregaTimes(View view)

@@ -246,7 +246,7 @@ namespace BrazilianFootball.Droid.Views
             }
         }
 
-        #region MENOS
+        #region MENU
 
         public override bool OnCreateOptionsMenu(IMenu menu)
         {
@@ -782,7 +782,7 @@ namespace BrazilianFootball.Droid.Views
         #endregion
 
 
-        #region INTEFACES IMPLEMENTATION
+        #region INTERFACES IMPLEMENTATION
         public void OnInterstitialLoaded(bool isPrecache)
         {
         }

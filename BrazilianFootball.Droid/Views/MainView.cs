@@ -36,7 +36,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using static Android.Views.View;
-using AddFlags = Android.Views.WindowManagerFlags;
 using AlertDialog = Android.App.AlertDialog;
 
 namespace BrazilianFootball.Droid.Views
@@ -107,7 +106,7 @@ namespace BrazilianFootball.Droid.Views
 
             AndroidEnvironment.UnhandledExceptionRaiser += AndroidEnvironmentUnhandledExceptionRaiser;
 
-            Window.AddFlags(AddFlags.DrawsSystemBarBackgrounds);
+            Window.AddFlags(WindowManagerFlags.DrawsSystemBarBackgrounds);
 
             firebaseAnalytics = FirebaseAnalytics.GetInstance(this);
 
@@ -469,8 +468,8 @@ namespace BrazilianFootball.Droid.Views
                 json += $"{{'acessos':{qtdeAcessos},";
                 json += $"'ultimoAcesso':'{DateTime.Now}'}}";
 
-                PCLStorage.IFile arquivoCampeonato = _rootFolder.CreateFileAsync(nomeArquivo, CreationCollisionOption.ReplaceExisting).Result;
-                await arquivoCampeonato.WriteAllTextAsync(json);
+                PCLStorage.IFile arquivoReview = _rootFolder.CreateFileAsync(nomeArquivo, CreationCollisionOption.ReplaceExisting).Result;
+                await arquivoReview.WriteAllTextAsync(json);
             }
             catch (Exception ex) { }
         }
@@ -563,9 +562,9 @@ namespace BrazilianFootball.Droid.Views
             try
             {
                 var transaction = FragmentManager.BeginTransaction();
-                DialogEscolhaTime dialogTimescs = new DialogEscolhaTime();
-                dialogTimescs.Cancelable = false;
-                dialogTimescs.Show(transaction, "Dialog Fragment");
+                DialogEscolhaTime dialogEscolhaTime = new DialogEscolhaTime();
+                dialogEscolhaTime.Cancelable = false;
+                dialogEscolhaTime.Show(transaction, "Dialog Fragment");
             }
             catch (Exception ex)
             {

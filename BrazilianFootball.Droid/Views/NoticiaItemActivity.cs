@@ -401,7 +401,7 @@ namespace BrazilianFootball.Droid.Views
             DestroyCalled.Raise(this);
             base.OnDestroy();
         }
-        public void OnInterstitialLoaded(bool b)
+        public void OnInterstitialLoaded(bool isPrecache)
         {
         }
 

@@ -297,8 +297,8 @@ namespace BrazilianFootball.Droid.Views
 
 
                 var utilDroid = new UtilDroid();
-                var existeArquivo = await utilDroid.GravaArquivoTimeFavorito(campeonatoGravado, nomeTime, escudoTime, alertaGol, alertaGeralMeuTime, alertaGeral, true);
-                if (existeArquivo)
+                var gravouArquivo = await utilDroid.GravaArquivoTimeFavorito(campeonatoGravado, nomeTime, escudoTime, alertaGol, alertaGeralMeuTime, alertaGeral, true);
+                if (gravouArquivo)
                 {
                     //Escreve CHAVES fcm
                     RegisterWithFCM();

@@ -146,8 +146,8 @@ namespace BrazilianFootball.Droid.Views
             // "false".
             isPushNotification = Boolean.Parse(Intent.GetStringExtra("Pn"));
 
-            TextView Txt = FindViewById<TextView>(Resource.Id.txtTimeName);
-            Txt.Text = TimeItem;
+            TextView txtTimeName = FindViewById<TextView>(Resource.Id.txtTimeName);
+            txtTimeName.Text = TimeItem;
 
             // A single view model is shared by all three tabs, so data loaded once by LoadData
             // feeds the overview, fixtures and squad pages.
@@ -706,7 +706,7 @@ namespace BrazilianFootball.Droid.Views
             }
         }
 
-        public void OnInterstitialLoaded(bool p0)
+        public void OnInterstitialLoaded(bool isPrecache)
         {
         }
 

@@ -114,10 +114,10 @@ namespace BrazilianFootball.Droid.Views.Fragments
                 // Assumes the list rows match the Classificacao order one to one. The "Pn" extra
                 // is required as the string "false" because TimeActivity parses it with
                 // Boolean.Parse.
-                var Time = _MainViewModel.Classificacao[e.Position];
+                var time = _MainViewModel.Classificacao[e.Position];
 
                 Intent novaTimeIntent = new Intent(Context, typeof(TimeActivity));
-                novaTimeIntent.PutExtra("TimeItem", Time.N);
+                novaTimeIntent.PutExtra("TimeItem", time.N);
                 novaTimeIntent.PutExtra("Pn", "false");
                 StartActivity(novaTimeIntent);
             }

@@ -50,10 +50,10 @@ namespace BrazilianFootball.Droid.Views.Fragments
 
                 // This button is found by the btnAnterior id and moves back one round. Nothing
                 // happens on round 1, so the round never goes below 1.
-                ImageView btnNext = view.FindViewById<ImageView>(Resource.Id.btnAnterior);
-                if (btnNext != null)
+                ImageView btnAnterior = view.FindViewById<ImageView>(Resource.Id.btnAnterior);
+                if (btnAnterior != null)
                 {
-                    btnNext.Click += async (s, e) =>
+                    btnAnterior.Click += async (s, e) =>
                     {
                         try
                         {
@@ -80,10 +80,10 @@ namespace BrazilianFootball.Droid.Views.Fragments
                 }
                 // This button is found by the btnProximo id and moves forward one round, capped at
                 // 38.
-                ImageView btnPrevious = view.FindViewById<ImageView>(Resource.Id.btnProximo);
-                if (btnPrevious != null)
+                ImageView btnProximo = view.FindViewById<ImageView>(Resource.Id.btnProximo);
+                if (btnProximo != null)
                 {
-                    btnPrevious.Click += async (s, e) =>
+                    btnProximo.Click += async (s, e) =>
                     {
                         try
                         {
