@@ -90,11 +90,7 @@ namespace BrazilianFootball.Data
             try
             {
                 using var httpClient = new HttpClient();
-                // The empty initial value is always overwritten; a failed request returns null
-                // from the catch, never "".
-                var result = "";
-                result = await httpClient.GetStringAsync(new Uri(DataConstants.StorageBaseUrl + "/json/elenco/" + nomeTime + ".json?id=" + Guid.NewGuid()));
-                return result;
+                return await httpClient.GetStringAsync(new Uri(DataConstants.StorageBaseUrl + "/json/elenco/" + nomeTime + ".json?id=" + Guid.NewGuid()));
 
             }
             catch (Exception)

@@ -615,8 +615,7 @@ namespace BrazilianFootball.Droid.Views
             // An empty setting falls back to the top division.
             campeonato = !string.IsNullOrEmpty(campeonatoPadrao) ? campeonatoPadrao : "primeiraDivisao";
 
-            var res = await service.BuscaConfigBannerOnlineAsync(campeonato);
-            bannerConfig = res;
+            bannerConfig = await service.BuscaConfigBannerOnlineAsync(campeonato);
 
             if (!string.IsNullOrEmpty(bannerConfig))
             {

@@ -126,8 +126,7 @@ namespace BrazilianFootball.Droid.Views
             // A null or empty stored setting falls back to "primeiraDivisao".
             campeonato = !string.IsNullOrEmpty(resposta) ? resposta : "primeiraDivisao";
 
-            string jsonOnline = await util.BuscaConfigBannerOnlineAsync(campeonato);
-            json = jsonOnline;
+            json = await util.BuscaConfigBannerOnlineAsync(campeonato);
             // With no remote config the field defaults stay: network banner, empty click URL.
             if (!string.IsNullOrEmpty(json))
             {

@@ -217,8 +217,7 @@ namespace BrazilianFootball.Droid.Views
         }
         public override bool OnOptionsItemSelected(IMenuItem item)
         {
-            // 16908332 is the value of Android.Resource.Id.Home, the toolbar Up button.
-            if (item.ItemId == 16908332)
+            if (item.ItemId == Android.Resource.Id.Home)
             {
                 Finish();
             }

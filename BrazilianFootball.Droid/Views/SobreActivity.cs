@@ -49,8 +49,7 @@ namespace BrazilianFootball.Droid.Views
         }
         public override bool OnOptionsItemSelected(IMenuItem item)
         {
-            // 16908332 is Android.Resource.Id.Home, the toolbar Up button.
-            if (item.ItemId == 16908332)
+            if (item.ItemId == Android.Resource.Id.Home)
             {
                 Finish();
             }

@@ -436,11 +436,7 @@ namespace BrazilianFootball.Droid.Views
 
             campeonato = await new UtilDataService().GetCampeonatoSetting();
 
-            if (!String.IsNullOrEmpty(campeonato))
-            {
-                campeonato = campeonato;
-            }
-            else
+            if (String.IsNullOrEmpty(campeonato))
             {
                 campeonato = "primeiraDivisao";
             }

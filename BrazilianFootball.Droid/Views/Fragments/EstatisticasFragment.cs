@@ -37,7 +37,7 @@ namespace BrazilianFootball.Droid.Views.Fragments
         /// view model that is not a MainViewModel. The setter writes through to the same base
         /// property.
         /// </summary>
-        public new MainViewModel _MainViewModel { get => (MainViewModel)ViewModel; set => ViewModel = value; }
+        public MainViewModel _MainViewModel { get => (MainViewModel)ViewModel; set => ViewModel = value; }
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, global::Android.OS.Bundle savedInstanceState)
         {
             base.OnCreateView(inflater, container, savedInstanceState);

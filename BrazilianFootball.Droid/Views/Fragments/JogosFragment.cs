@@ -26,7 +26,7 @@ namespace BrazilianFootball.Droid.Views.Fragments
     public class JogosFragment : MvxFragment
     {
         private SwipeRefreshLayout swipeRefresh;
-        public new MainViewModel _MainViewModel { get => (MainViewModel)ViewModel; set => ViewModel = value; }
+        public MainViewModel _MainViewModel { get => (MainViewModel)ViewModel; set => ViewModel = value; }
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, global::Android.OS.Bundle savedInstanceState)
         {
             base.OnCreateView(inflater, container, savedInstanceState);

@@ -35,7 +35,7 @@ namespace BrazilianFootball.Droid.Views.Fragments
         View view;
         CustomAdapter adapter;
         SwipeRefreshLayout swipeRefresh;
-        public new MainViewModel _MainViewModel { get => (MainViewModel)ViewModel; set => ViewModel = value; }
+        public MainViewModel _MainViewModel { get => (MainViewModel)ViewModel; set => ViewModel = value; }
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
             base.OnCreateView(inflater, container, savedInstanceState);
@@ -89,7 +89,7 @@ namespace BrazilianFootball.Droid.Views.Fragments
         public void RefreshListViewNoticias()
         {
             adapter = new CustomAdapter(this.Activity, _MainViewModel.Noticias);
-            ListView listView = ((Activity)Activity).FindViewById<ListView>(Resource.Id.noticiasListView);
+            ListView listView = Activity.FindViewById<ListView>(Resource.Id.noticiasListView);
             adapter.NotifyDataSetChanged();
             listView.Adapter = adapter;
         }

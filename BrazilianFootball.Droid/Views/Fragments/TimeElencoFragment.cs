@@ -16,7 +16,7 @@ namespace BrazilianFootball.Droid.Views.Fragments
         /// Casts the base ViewModel on each read, so this throws if the fragment is given a view
         /// model of another type.
         /// </summary>
-        public new DetalhesViewModel _DetalhesViewModel { get => (DetalhesViewModel)ViewModel; set => ViewModel = value; }
+        public DetalhesViewModel _DetalhesViewModel { get => (DetalhesViewModel)ViewModel; set => ViewModel = value; }
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, global::Android.OS.Bundle savedInstanceState)
         {
             base.OnCreateView(inflater, container, savedInstanceState);

@@ -20,7 +20,7 @@ namespace BrazilianFootball.Droid.Views.Fragments
         /// Casts the base ViewModel on each read. The setter writes through to the same base
         /// property.
         /// </summary>
-        public new DetalhesViewModel _DetalhesViewModel { get => (DetalhesViewModel)ViewModel; set => ViewModel = value; }
+        public DetalhesViewModel _DetalhesViewModel { get => (DetalhesViewModel)ViewModel; set => ViewModel = value; }
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, global::Android.OS.Bundle savedInstanceState)
         {
             base.OnCreateView(inflater, container, savedInstanceState);
